@@ -22,8 +22,9 @@ void Print(string path, JSON node)
 			break;
 		case json_t.Array:
 			Console.WriteLine($"{path}: Array");
-			for (int i = 0; i < node.asArray().Count; ++i)
-				Print($"{path}[{i}]", node.asArray()[i]);
+			IList<JSON> items = node.asArray();
+			for (int i = 0; i < items.Count; ++i)
+				Print($"{path}[{i}]", items[i]);
 			break;
 		case json_t.String:
 			Console.WriteLine($"{path}: String \"{node.asString()}\"");
