@@ -29,22 +29,22 @@ namespace JBusType
 		/// A boxed Byte is tagged Number but stays a Byte, so asInt32 or asInt64 on it throws and
 		/// only asNumber reads it.
 		/// </summary>
-		readonly Dictionary<Type, int> m_jsonTypes = new Dictionary<Type, int>
+		readonly Dictionary<Type, json_t> m_jsonTypes = new Dictionary<Type, json_t>
 		{
-			{typeof(List<JSON>), (int)json_t.Array},
-			{typeof(IList<JSON>), (int)json_t.Array },
-			{typeof(Dictionary<string, JSON>), (int)json_t.Object},
-			{typeof(IDictionary<string, JSON>), (int)json_t.Object},
-			{typeof(JSON), (int)json_t.Object},
-			{typeof(string), (int)json_t.String},
-			{typeof(bool), (int)json_t.Boolean},
-			{typeof(Int64),(int)json_t.Number},
-			{typeof(UInt64),(int)json_t.Number},
-			{typeof(Int32),(int)json_t.Number},
-			{typeof(UInt32),(int)json_t.Number},
-			{typeof(double),(int)json_t.NumberFloat},
-			{typeof(Byte[]),(int)json_t.Binary},
-			{typeof(Byte), (int)json_t.Number},
+			{typeof(List<JSON>), json_t.Array},
+			{typeof(IList<JSON>), json_t.Array },
+			{typeof(Dictionary<string, JSON>), json_t.Object},
+			{typeof(IDictionary<string, JSON>), json_t.Object},
+			{typeof(JSON), json_t.Object},
+			{typeof(string), json_t.String},
+			{typeof(bool), json_t.Boolean},
+			{typeof(Int64),json_t.Number},
+			{typeof(UInt64),json_t.Number},
+			{typeof(Int32),json_t.Number},
+			{typeof(UInt32),json_t.Number},
+			{typeof(double),json_t.NumberFloat},
+			{typeof(Byte[]),json_t.Binary},
+			{typeof(Byte), json_t.Number},
 		};
 
 		public JSON()
@@ -69,7 +69,7 @@ namespace JBusType
 				return;
 			}
 
-			int type;
+			json_t type;
 			// if a_val is JSON then copy the value (including the type).
 
 			JSON valAsJSON = a_val as JSON;
@@ -91,7 +91,7 @@ namespace JBusType
 				// dictionary or list class skips the table and falls through to the interface
 				// checks below.
 				m_value = a_val;
-				m_type = (json_t)type;
+				m_type = type;
 			}
 			else if (a_val is IDictionary<string, JSON>)
 			{
