@@ -126,17 +126,17 @@ namespace JBusType
 				m_value = a_val;
 				m_type = json_t.Array;
 			}
-			else if (a_val is System.Array)
+			else if (a_val is System.Array array)
 			{
 				IList<JSON> json = new List<JSON>();
 				// Each element is wrapped on its own, so an int[] becomes an Array of Number nodes
 				// and a null element becomes a Null node. byte[] never reaches here because the
 				// table above tags it Binary.
-				for (int i = 0; i < ((System.Array)a_val).Length; ++i)
+				for (int i = 0; i < array.Length; ++i)
 				{
 					// An element of an unsupported type, such as a float, throws from this nested
 					// constructor and aborts the whole conversion.
-					json.Add(new JSON(((System.Array)a_val).GetValue(i)));
+					json.Add(new JSON(array.GetValue(i)));
 				}
 
 				m_value = json;
